@@ -176,6 +176,7 @@ public class GameManager : MonoBehaviour
 		if (!GameContext.gameOver && !GameContext.gameWin && !GameContext.isShowDialog) {
 			fade.SetActive (true);
 			GameUtil.Instance ().ShowDialog (dialogPause);
+			GameContext.isPause = true;
 			ShowAdmob.Instance.ShowInterstitial (0, 2);
 		}
 	}

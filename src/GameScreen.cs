@@ -52,12 +52,14 @@ public class GameScreen : MonoBehaviour {
 
 	#region Base
 	void Awake(){
-		// Only states 1 and 2 read a saved limit; any other state leaves maxLevelUnlock at 0.
+		// States 1 to 3 read their saved limit; any other state leaves maxLevelUnlock at 0.
 		stateLevel = PlayerPrefs.GetInt ("StateLevel");
 		if (stateLevel == 1) {
 			maxLevelUnlock = PlayerPrefs.GetInt ("MaxLevelEaseUnlock");
 		}else if (stateLevel == 2){
 			maxLevelUnlock = PlayerPrefs.GetInt ("MaxLevelNormaUnlock");
+		}else if (stateLevel == 3){
+			maxLevelUnlock = PlayerPrefs.GetInt ("MaxLevelHardUnlock");
 		}
 
 		// 1 joystick, 2 arrow, 3 buttons; any other value enables no control.
@@ -282,8 +284,7 @@ public class GameScreen : MonoBehaviour {
 	public void GameWin () {
 		GameContext.gameWin = true;
 		GameManager.Instance.ShowDialogGameWin ();
-		// Stores two above curLevel, so winning level 4 stores 6. For state 3, maxLevelUnlock is 0
-		// from Awake, so the write always happens.
+		// Stores two above curLevel, so winning level 4 stores 6; a lower win leaves a higher value.
 		int nextLevel = curLevel + 1;
 		if (maxLevelUnlock <= nextLevel)
 		{

@@ -609,9 +609,8 @@ public class PlayerControler : MonoBehaviour
     }
 
     /// <summary>
-    /// Axis2Angle(true) is taken as degrees with 0 pointing up. The ranges overlap between 130 and
-    /// 135, so down and then left both run there, and the exact boundaries 45, 130 and -45 trigger
-    /// nothing.
+    /// Axis2Angle(true) is taken as degrees with 0 pointing up. The exact boundaries 45, 130, -130
+    /// and -45 trigger nothing.
     /// </summary>
     void On_JoystickMove(MovingJoystick move)
     {
@@ -634,7 +633,7 @@ public class PlayerControler : MonoBehaviour
                 SetDirDown();
             }
 
-            if (-135f < joyAngle && joyAngle < -45f)
+            if (-130f < joyAngle && joyAngle < -45f)
             {
                 SetDirLeft();
             }

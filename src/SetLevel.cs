@@ -18,6 +18,7 @@ public class SetLevel : MonoBehaviour {
         Application.LoadLevel("Game");
         // mapLevel is indexed from zero, while level numbers on the buttons start at one.
         GameContext.curLevelMap = level-1;
+        GameContext.resetPlayer();
         BackgroundMusic.Instance.MuteMusic();
     }
 }

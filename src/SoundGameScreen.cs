@@ -19,8 +19,8 @@ public class SoundGameScreen : MonoBehaviour {
     /// </summary>
     public void PlayClipEnemyMove()
     {
+        clipEnemyMove.mute = false;
         clipEnemyMove.Play();
-        // The mute on the move clip set by PlayClipEnemyFearPacman is never cleared here.
         clipEnemyFearPacman.mute = true;
         clipEnemyMove.loop = true;
     }
@@ -28,6 +28,7 @@ public class SoundGameScreen : MonoBehaviour {
     public void PlayClipEnemyFearPacman()
     {
         clipEnemyMove.mute = true;
+        clipEnemyFearPacman.mute = false;
         clipEnemyFearPacman.Play();
         clipEnemyFearPacman.loop = true;
     }
