@@ -11,10 +11,11 @@ public class MoveEnemy2 : MonoBehaviour {
 	static readonly int[] stepI = { -1, 1, 0, 0 };
 	static readonly int[] stepJ = { 0, 0, -1, 1 };
 	/// <summary>
-	/// When the fear of the last power dot ends; until then the enemies' loop is the fear clip.
+	/// When the fear of the last power dot ends; until then the enemies' loop is the fear clip of the
+	/// scene's SoundGameScreen held in fearLoop.
 	/// </summary>
 	static float fearEnd;
-	static bool fearLoop;
+	static SoundGameScreen fearLoop;
 
 	/// <summary>
 	/// 1 to 4, from the map codes 101 to 104.
@@ -34,8 +35,8 @@ public class MoveEnemy2 : MonoBehaviour {
 	void Update () {
 		if (Time.time >= fearEnd) {
 			fearPacMan = false;
-			if (fearLoop) {
-				fearLoop = false;
+			if (fearLoop == SoundGameScreen.Instance) {
+				fearLoop = null;
 				SoundGameScreen.Instance.PlayClipEnemyMove ();
 			}
 		}
@@ -84,8 +85,8 @@ public class MoveEnemy2 : MonoBehaviour {
 	public void Fear () {
 		fearPacMan = true;
 		fearEnd = Time.time + FEAR_SECONDS;
-		if (!fearLoop) {
-			fearLoop = true;
+		if (fearLoop != SoundGameScreen.Instance) {
+			fearLoop = SoundGameScreen.Instance;
 			SoundGameScreen.Instance.PlayClipEnemyFearPacman ();
 		}
 	}
