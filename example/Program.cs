@@ -240,7 +240,10 @@ public static class Program {
 	/// </summary>
 	public static void Game () {
 		hidden.Clear ();
-		for (int i = 0; i < GameContext.maxI; i++) {
+		// NextLevel on the last map asks for a map that isn't there: the maze stays empty and the
+		// scripts that read the map log their error, as in Unity.
+		int rows = GameContext.curLevelMap < GameContext.mapLevel.GetLength (0) ? GameContext.maxI : 0;
+		for (int i = 0; i < rows; i++) {
 			for (int j = 0; j < GameContext.maxJ; j++) {
 				GameObject cell = Make ("map " + i + " " + j, j, -i);
 				cell.tag = "Background";
