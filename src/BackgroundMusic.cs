@@ -26,7 +26,7 @@ public class BackgroundMusic : MonoBehaviour
     {
         // Reloading a scene brings another copy; only the first survives and persists across
         // loads.
-        if (mInstance)
+        if (mInstance && mInstance != this)
         {
             Destroy(this.gameObject);
         }

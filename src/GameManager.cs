@@ -302,7 +302,7 @@ public class GameManager : MonoBehaviour
 		// Waits one full length of the starting clip, then swaps in the looping enemy move clip.
 		yield return new WaitForSeconds(_as.clip.length);
 		_as.clip = enemyMove;
-		_as.Play ();
+		PlayMusic ();
 		_as.loop = true;
 		
 	}

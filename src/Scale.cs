@@ -6,7 +6,7 @@ public class Scale : MonoBehaviour {
 	void Start () {
         // Compares the aspect with a 320x480 reference. Example: 640x960 gives 1, and 480x640
         // gives 1.125, spreading x out.
-        float ratio = (320f * Screen.width) / (480f * Screen.height);
+        float ratio = (480f * Screen.width) / (320f * Screen.height);
 
         float x = transform.localPosition.x * ratio;
 

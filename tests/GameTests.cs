@@ -326,6 +326,8 @@ public class GameTests {
 		Assert.Contains ("audio: pause game start", Play ("call GameManager changeSound", "call GameManager changeMusic"));
 		Assert.Equal ("off music", Manager.spriteMusic.spriteName);
 		Assert.Equal ((1, 1), (PlayerPrefs.GetInt ("StateSound"), PlayerPrefs.GetInt ("StateMusic")));
+		PlayerPrefs.SetInt ("StateMusic", 2);
+		Assert.DoesNotContain ("play enemyMove", Play ("call GameManager Restart", "wait 0.1", "call GameManager changeMusic", "wait 5"));
 	}
 
 	[Fact]
@@ -377,7 +379,7 @@ public class GameTests {
 
 	[Fact]
 	public void SceneHelpersScaleSpinAndClearTheParticle () {
-		Assert.Equal (0.8f, GameObject.Find ("title").transform.localPosition.x, 3);
+		Assert.Equal (1.8f, GameObject.Find ("title").transform.localPosition.x, 3);
 		Assert.Equal ((1.5f, 1.25f), (GameObject.Find ("background").transform.localScale.x, GameObject.Find ("background").transform.localScale.y));
 		Quaternion sun = GameObject.Find ("sun").transform.rotation;
 		Play ("wait 0.2");
