@@ -682,11 +682,14 @@ public class PlayerControler : MonoBehaviour
         if (other.gameObject.tag == "Enemy")
         {
             MoveEnemy2 scriptEnm = other.gameObject.GetComponent<MoveEnemy2>();
-            // A non-frightened enemy kills the player; a frightened one is eaten and replaced by
-            // its death spawn.
+            // A non-frightened enemy kills the player, once while a death runs; a frightened one is
+            // eaten and replaced by its death spawn.
             if (scriptEnm.fearPacMan == false)
             {
-                StartCoroutine(PacMonDie());
+                if (!GameContext.playerDie)
+                {
+                    StartCoroutine(PacMonDie());
+                }
 
             }
             else

@@ -197,7 +197,7 @@ public class GameTests {
 		GameContext.NUMBER_DOT = 4;
 		string output = Play ("key right", "wait 1.5");
 		Assert.All (Enemies, enemy => Assert.True (enemy.fearPacMan));
-		Assert.Contains ("audio: play clipEnemyFearPacman", output);
+		Assert.Contains ("audio: play clipEnemyFearPacman" + Environment.NewLine, output);
 		Assert.True (GameContext.gameWin);
 		Assert.True (Manager.dialogGameWin.activeSelf);
 		Assert.Contains ("audio: play clipWin once", output);
@@ -211,6 +211,7 @@ public class GameTests {
 		Assert.All (Enemies, enemy => Assert.NotEqual (1, Code (enemy.curI, enemy.curJ)));
 		Assert.Contains (Enemies, enemy => Code (enemy.curI, enemy.curJ) != 100 + enemy.typeEnemy);
 		Freeze ();
+		Enemies [1].transform.position = Player.transform.position;
 		string output = TouchEnemy ();
 		Assert.Contains ("audio: play pacmanDie once", output);
 		Assert.Equal (2, GameContext.NUMBER_LIVES_PLAYER);
