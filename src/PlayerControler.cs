@@ -233,8 +233,8 @@ public class PlayerControler : MonoBehaviour
                 // Left and right share the same rotation; facing comes only from the sign of the x
                 // scale.
                 gameObject.transform.rotation = Quaternion.Euler(0, 0, 360);
-                float posX = gameObject.transform.localScale.x;
-                if (posX > 0)
+                float scaleX = gameObject.transform.localScale.x;
+                if (scaleX > 0)
                 {
                     // z is forced to 1 here instead of taken from scaleDefaul.z.
                     gameObject.transform.localScale = new Vector3(scaleDefaul.x * -1, scaleDefaul.y, 1);
@@ -258,8 +258,8 @@ public class PlayerControler : MonoBehaviour
             if (CheckValue(GameContext.mapLevel[GameContext.curLevelMap, curI, curJ + 1]))
             {
                 gameObject.transform.rotation = Quaternion.Euler(0, 0, 360);
-                float posX = gameObject.transform.localScale.x;
-                if (posX < 0)
+                float scaleX = gameObject.transform.localScale.x;
+                if (scaleX < 0)
                 {
                     gameObject.transform.localScale = scaleDefaul;
                 }
