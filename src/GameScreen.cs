@@ -255,8 +255,8 @@ public class GameScreen : MonoBehaviour {
 		// The cast applies to _time before dividing: 125.7 s gives 2 min 5 s, shown as "02:05".
 		int minutes = (int)_time / 60;
 		int seconds = (int)_time % 60;
-		string mi = minutes < 10 ? "0"+minutes : string.Empty+minutes;
-		string se = seconds < 10 ? "0"+seconds : string.Empty+seconds;
+		string mi = minutes < 10 ? "0"+minutes : ""+minutes;
+		string se = seconds < 10 ? "0"+seconds : ""+seconds;
 		textTime.text = mi + ":" + se;
 	}
 	#endregion

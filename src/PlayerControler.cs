@@ -289,9 +289,8 @@ public class PlayerControler : MonoBehaviour
         if (index == 0)
         {
             listRight = new List<GameObject>();
-            int j;
             // The first entry is the current cell itself, so the player first snaps to its centre.
-            for (j = curJ; j < GameContext.maxJ; j++)
+            for (int j = curJ; j < GameContext.maxJ; j++)
             {
                 int k = GameContext.mapLevel[GameContext.curLevelMap, curI, j];
                 if (CheckValue(k))
@@ -369,8 +368,7 @@ public class PlayerControler : MonoBehaviour
         if (index == 0)
         {
             listLeft = new List<GameObject>();
-            int j;
-            for (j = curJ; j >= 0; j--)
+            for (int j = curJ; j >= 0; j--)
             {
                 int k = GameContext.mapLevel[GameContext.curLevelMap, curI, j];
                 if (CheckValue(k))
@@ -441,8 +439,7 @@ public class PlayerControler : MonoBehaviour
         if (index == 0)
         {
             listUp = new List<GameObject>();
-            int i = 0;
-            for (i = curI; i >= 0; i--)
+            for (int i = curI; i >= 0; i--)
             {
                 int k = GameContext.mapLevel[GameContext.curLevelMap, i, curJ];
                 if (CheckValue(k))
@@ -513,8 +510,7 @@ public class PlayerControler : MonoBehaviour
         if (index == 0)
         {
             listDown = new List<GameObject>();
-            int i = 0;
-            for (i = curI; i < GameContext.maxI; i++)
+            for (int i = curI; i < GameContext.maxI; i++)
             {
                 int k = GameContext.mapLevel[GameContext.curLevelMap, i, curJ];
                 if (CheckValue(k))
@@ -694,8 +690,7 @@ public class PlayerControler : MonoBehaviour
             }
             else
             {
-                int type = scriptEnm.typeEnemy;
-                GameScreen.Instance.SpawnEnemyDie(other.gameObject.transform, type);
+                GameScreen.Instance.SpawnEnemyDie(other.gameObject.transform, scriptEnm.typeEnemy);
                 SoundManager.PlaySound(eatDotEnemyClip); // ghost dead
                 Destroy(other.gameObject);
             }
